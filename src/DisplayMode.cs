@@ -1,0 +1,8 @@
+namespace YaRPNCalc
+{
+	/// <summary>
+	/// MAX_DISPLAYMODE counts the real modes and is not a mode itself.
+	/// </summary>
+	public enum DisplayMode : int
+	{SCI, ENG, FIX, MAX_DISPLAYMODE}
+}
