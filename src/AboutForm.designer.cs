@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace YaRPNcalc
+namespace YaRPNCalc
 {
     public class AboutForm : Form
     {

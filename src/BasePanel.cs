@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-namespace YaRPNcalc
+namespace YaRPNCalc
 {
     /// <summary>
     /// Base for the calculator's button panels: owns one Panel that subclasses fill with buttons

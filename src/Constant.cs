@@ -1,4 +1,4 @@
-namespace YaRPNcalc
+namespace YaRPNCalc
 {
 	/// <summary>
 	/// Represents a constant of the RPN calculator.

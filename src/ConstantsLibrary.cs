@@ -4,7 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 
-namespace YaRPNcalc
+namespace YaRPNCalc
 {
     /// <summary>
     /// Reads and writes constants.

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-namespace YaRPNcalc
+namespace YaRPNCalc
 {
     public partial class ConstantsPanel : BasePanel
     {
@@ -189,7 +189,7 @@ namespace YaRPNcalc
             this.buttonDisplay = new MultilineButton("Disp. short··", new Point(183, 3), MultilineButton.PageColor, MultilineButton.ButtonSize.Big);
 
 
-            this.frameUserEditConnection = new YaRPNcalc.FrameControl(Color.Transparent, true);
+            this.frameUserEditConnection = new YaRPNCalc.FrameControl(Color.Transparent, true);
             // A short connector drawn between the User and Edit buttons.
             this.frameUserEditConnection.Bounds = new System.Drawing.Rectangle(117, 22, 6, 1);
         }
@@ -209,7 +209,7 @@ namespace YaRPNcalc
             this.buttonDisplay = new MultilineButton("Disp. short··", new Point(3, 100), MultilineButton.PageColor, MultilineButton.ButtonSize.Small);
 
 
-            this.frameUserEditConnection = new YaRPNcalc.FrameControl(Color.Transparent, true);
+            this.frameUserEditConnection = new YaRPNCalc.FrameControl(Color.Transparent, true);
             this.frameUserEditConnection.Bounds = new System.Drawing.Rectangle(24, 63, 1, 6);
         }
 
@@ -332,6 +332,24 @@ namespace YaRPNcalc
         private void buttonCurrentConstantPage_Click(object sender, EventArgs e)
         {
             incrementButtonPage();
+        }
+
+        /// <summary>
+        /// Advances the page of the shown library in the shown view, from the last page back to
+        /// the first.
+        /// </summary>
+        private void incrementButtonPage()
+        {
+            int selectedConstantType = _userActive ? USER : FIXED;
+            if (_displayState == DisplayState.SMALL_BUTTONS)
+            {
+                _currentSmallButtonPage[selectedConstantType] = (_currentSmallButtonPage[selectedConstantType] + 1) % _maxSmallButtonPage[selectedConstantType];
+            }
+            else
+            {
+                _currentBigButtonPage[selectedConstantType] = (_currentBigButtonPage[selectedConstantType] + 1) % _maxBigButtonPage[selectedConstantType];
+            }
+            constantPageChanged();
         }
 
         private void buttonDisplay_Click(object sender, EventArgs e)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace YaRPNcalc
+namespace YaRPNCalc
 {
     /// <summary>
     /// A named group of unit conversions, kept in the order they were added.

@@ -9,6 +9,7 @@ namespace YaRPNCalc
 		
 		public FrameControl(Color color, bool border)
 		{
+			SetStyle(ControlStyles.SupportsTransparentBackColor, true);
 			BackColor = color;
 			_border = border;
 		}

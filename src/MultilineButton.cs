@@ -170,6 +170,7 @@ namespace YaRPNCalc
             this.ForeColor = referenceButton.ForeColor;
             // The background is transparent so the corners outside the rounded polygon show the
             // parent behind them.
+            this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             this.BackColor = Color.Transparent;
 
             // Init size specific

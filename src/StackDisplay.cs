@@ -91,7 +91,7 @@ namespace YaRPNCalc
 				float xPosition = this.Width - lineSize.Width - 2;
 				
 				graphics.DrawString(line, this.Font, textBrush, xPosition, yPosition);
-				yPosition += lineSize.Height;
+				yPosition += this.Font.GetHeight(graphics);
 			}
 			textBrush.Dispose();
 
