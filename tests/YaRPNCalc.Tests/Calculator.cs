@@ -153,11 +153,14 @@ namespace YaRPNCalc.Tests
 			timer.Interval = 200;
 			timer.Tick += delegate
 			{
-				Form dialog = System.Windows.Forms.Form.ActiveForm;
-				if (dialog != null && dialog.Modal)
+				foreach (Form dialog in Application.OpenForms)
 				{
-					timer.Stop();
-					answer(dialog);
+					if (dialog.Modal && dialog.Visible)
+					{
+						timer.Stop();
+						answer(dialog);
+						break;
+					}
 				}
 			};
 			timer.Start();

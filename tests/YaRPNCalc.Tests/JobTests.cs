@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Windows.Forms;
 using Xunit;
 
 namespace YaRPNCalc.Tests
@@ -28,6 +29,42 @@ namespace YaRPNCalc.Tests
 				}
 				Assert.DoesNotContain("sin", labels);
 				Assert.DoesNotContain("ENTER", labels);
+			}
+		}
+
+		[Fact]
+		public void constantsPushQuickConstPageAndEdit()
+		{
+			using (Calculator calculator = new Calculator())
+			{
+				calculator.left();
+				calculator.left();
+				List<string> labels = calculator.visibleLabels();
+				foreach (string key in new string[] { "pi", "e", "c", "G", "h", "qe", "NA", "k", "gn", "1/1" })
+				{
+					Assert.Contains(key, labels);
+				}
+				calculator.press("c");
+				Assert.Equal("299792458", calculator.Top);
+
+				calculator.right();
+				calculator.press("Stat Time", "c");
+				Assert.Equal(new string[] { "299792458", "299792458" }, calculator.Stack);
+
+				calculator.left();
+				calculator.left();
+				calculator.press("User", "1/2", "2/2");
+				Assert.Contains("1/2", calculator.visibleLabels());
+
+				calculator.press("Edit");
+				Calculator.answerDialog(delegate(Form editForm)
+				{
+					Calculator.getField<TextBox>(editForm, "textBoxLabel").Text = "answer";
+					Calculator.getField<TextBox>(editForm, "textBoxValue").Text = "42";
+					Calculator.getField<MenuItem>(editForm, "menuItemOK").PerformClick();
+				}, delegate { calculator.press("a"); });
+				calculator.press("a");
+				Assert.Equal("42", calculator.Top);
 			}
 		}
 	}
