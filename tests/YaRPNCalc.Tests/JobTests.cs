@@ -67,5 +67,49 @@ namespace YaRPNCalc.Tests
 				Assert.Equal("42", calculator.Top);
 			}
 		}
+
+		[Fact]
+		public void conversionsConvertQuickConvAndUserUnit()
+		{
+			using (Calculator calculator = new Calculator())
+			{
+				calculator.type("1500");
+				calculator.right();
+				calculator.right();
+				Assert.Contains("Length", calculator.visibleLabels());
+				calculator.press("km");
+				Assert.Equal("1.5", calculator.Top);
+
+				calculator.type("100");
+				calculator.right();
+				calculator.right();
+				calculator.press("1/2");
+				calculator.press("°F");
+				Assert.Equal("212", calculator.Top);
+
+				calculator.type("0");
+				calculator.right();
+				calculator.press("Stat Time");
+				calculator.press("°C» °F");
+				Assert.Equal("32", calculator.Top);
+
+				calculator.right();
+				calculator.right();
+				calculator.press("User", "Edit");
+				MultilineButton[] conversionButtons = Calculator.getField<MultilineButton[]>(calculator.getField<object>("_conversionPanel"), "conversionButtons");
+				Calculator.answerDialog(delegate(Form editForm)
+				{
+					Calculator.getField<TextBox>(editForm, "textBoxLabel").Text = "dozen";
+					Calculator.getField<TextBox>(editForm, "textBoxValue").Text = "12";
+					Calculator.getField<MenuItem>(editForm, "menuItemOK").PerformClick();
+				}, delegate { Calculator.click(conversionButtons[1]); });
+				calculator.left();
+				calculator.type("2");
+				calculator.right();
+				calculator.right();
+				calculator.press("dozen");
+				Assert.Equal("24", calculator.Top);
+			}
+		}
 	}
 }
