@@ -111,5 +111,28 @@ namespace YaRPNCalc.Tests
 				Assert.Equal("24", calculator.Top);
 			}
 		}
+
+		[Fact]
+		public void aboutOpensAndBackCloses()
+		{
+			using (Calculator calculator = new Calculator())
+			{
+				string name = null;
+				string version = null;
+				Form about = null;
+				calculator.left();
+				Calculator.answerDialog(delegate(Form dialog)
+				{
+					about = dialog;
+					name = Calculator.getField<Label>(dialog, "labelName").Text;
+					version = Calculator.getField<Label>(dialog, "labelVersion").Text;
+					Calculator.click(Calculator.find(dialog, "Back"));
+				}, delegate { calculator.press("About"); });
+				Assert.IsType<AboutForm>(about);
+				Assert.Equal("YaRPNcalc", name);
+				Assert.Equal("version 1.5.3", version);
+				Assert.False(about.Visible);
+			}
+		}
 	}
 }
