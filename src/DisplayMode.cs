@@ -4,5 +4,5 @@ namespace YaRPNCalc
 	/// MAX_DISPLAYMODE counts the real modes and is not a mode itself.
 	/// </summary>
 	public enum DisplayMode : int
-	{SCI, ENG, FIX, MAX_DISPLAYMODE}
+	{FIX, SCI, ENG, MAX_DISPLAYMODE}
 }

@@ -392,7 +392,8 @@ namespace YaRPNCalc{
         }
         private void buttonRotateStack_Click(Object sender, EventArgs e)
         {
-            // Rotate gets the same handling as swap, but it does not take the pending input first.
+            // Rotate gets the same handling as swap, and takes the pending input first too.
+            _inputOutput.acceptInput(false);
             try
             {
                 _stack.rotate();

@@ -389,12 +389,8 @@ namespace YaRPNCalc
 			if(Count >= 1)
 			{
 				saveStack();
-				// This calls another public operation, which takes its own snapshot and replaces
-				// the one taken just above. The same happens in squareRoot and subtractHMS. The
-				// result is still the state before this operation, because nothing changes between
-				// the two snapshots.
-				push(peek());
-				mulitply();
+				Value a = pop();
+				push(a.multiply(a));
 			}
 			else
 				throw new TooFewArgumentsException();
@@ -404,8 +400,8 @@ namespace YaRPNCalc
 			if(Count >= 1)
 			{
 				saveStack();
-				push(new DoubleValue(2));
-				root();
+				Value a = pop();
+				push(a.root(new DoubleValue(2)));
 			}
 			else
 				throw new TooFewArgumentsException();
@@ -694,14 +690,13 @@ namespace YaRPNCalc
 			{
 				saveStack();
 				Value a = pop();
-				// A value that is not positive is reported as OverflowException, not as a wrong
-				// argument.
+				// A negative value is an argument the factorial cannot take.
 				if(a.isPositive())
 				{
 					push(a.factorial());
 				}
 				else
-					throw new System.OverflowException();
+					throw new InvalidArgumentException();
 			}
 			else
 				throw new TooFewArgumentsException();
@@ -773,20 +768,19 @@ namespace YaRPNCalc
 				Value x = pop();
 				Value y = pop();
 				Value v1 = new DoubleValue(x.getAsDouble() * x.getAsDouble() + y.getAsDouble() * y.getAsDouble());
-				// Dividing y by x loses the quadrant. For example, (-1, -1) gives the same angle
-				// as (1, 1). When x is 0 the quotient is infinite, and atan gives plus or minus 90
-				// degrees.
-				Value v2 = new DoubleValue(y.getAsDouble() / x.getAsDouble());
+				// The angle is taken from both coordinates, so it keeps the quadrant. For example,
+				// (-1, -1) gives -135 degrees.
+				Value v2 = new DoubleValue(Math.Atan2(y.getAsDouble(), x.getAsDouble()));
 				Value r = v1.root(new DoubleValue(2));
 				Value 
 					phi = null;
 				switch(angleMode)
 				{
 					case AngleMode.RAD:
-						phi = v2.atan();
+						phi = v2;
 						break;
 					case AngleMode.DEG:
-						phi = v2.atan().convertRadianToDegree();
+						phi = v2.convertRadianToDegree();
 						break;
 				}
 				push(phi);
@@ -802,7 +796,7 @@ namespace YaRPNCalc
 			DateTime dt = DateTime.Now;
 			// This packs the time as H.MMSS, not as a fraction of a day. For example, 14:05:30.250
 			// becomes 14.05302500.
-			double fractionOfDay = dt.Hour + dt.Minute/100.0 + dt.Second/10000.0 + dt.Millisecond/1000000.0;
+			double fractionOfDay = dt.Hour + dt.Minute/100.0 + dt.Second/10000.0 + dt.Millisecond/10000000.0;
 			push(new DoubleValue(fractionOfDay));
 		}
 		public void pushCurrentDate(string dateFormat)

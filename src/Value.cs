@@ -386,13 +386,9 @@ namespace YaRPNCalc
 
         public override string getInteger(int toBase, bool showThousandSeparator)
         {
-            // sbyte is widened to Int16 for conversion, so negatives come out with 16 bits of
-            // sign; the next line trims them down.
-            string returnString = Convert.ToString((Int16)_value, toBase).ToUpper();
-
-            // Keeps the last 8 digits, which is the 8-bit two's complement in binary, e.g. -1
-            // gives "11111111" instead of sixteen 1s.
-            if (returnString.Length > 8) { returnString = returnString.Substring(returnString.Length - 8); }
+            // The value's 8 bits are converted as a byte, so negatives come out as the 8-bit two's
+            // complement, e.g. -1 gives "FF", "377" and "11111111".
+            string returnString = Convert.ToString((byte)_value, toBase).ToUpper();
 
             if (showThousandSeparator)
             {
