@@ -79,5 +79,57 @@ namespace YaRPNCalc.Tests
 			double millisecond = 1.0 / 3600000;
 			Assert.InRange(stack.getTop().getAsDouble(), before.TimeOfDay.TotalHours - millisecond, after.TimeOfDay.TotalHours + 1e-9);
 		}
+
+		[Fact]
+		public void twoValueOperationsTakeTheTopAsTheRightOperand()
+		{
+			RpnStack stack = stackOf(50, 60);
+			stack.deltapercent();
+			Assert.Equal(new double[] { 20 }, valuesOf(stack));
+
+			stack = stackOf(8, 3);
+			stack.root();
+			Assert.Equal(2, valuesOf(stack)[0], 12);
+
+			stack = stackOf(5, 2);
+			stack.permutation();
+			Assert.Equal(new double[] { 20 }, valuesOf(stack));
+		}
+
+		[Fact]
+		public void medianOfOddAndEvenCountsAndSampleVariance()
+		{
+			RpnStack stack = stackOf(4, 1, 3);
+			stack.median();
+			Assert.Equal(new double[] { 3 }, valuesOf(stack));
+
+			stack = stackOf(9, 1, 4, 3);
+			stack.median();
+			Assert.Equal(new double[] { 3.5 }, valuesOf(stack));
+
+			stack = stackOf(2, 4, 4, 4, 5, 5, 7, 9);
+			stack.variance();
+			Assert.Equal(new double[] { 32.0 / 7 }, valuesOf(stack));
+
+			Assert.Throws<TooFewArgumentsException>(delegate { stackOf(1).variance(); });
+		}
+
+		[Fact]
+		public void narrowingChecksEveryValueBeforeConverting()
+		{
+			RpnStack stack = stackOf(1, 40000);
+			Assert.Throws<OverflowException>(delegate { stack.convertToInt16(); });
+			Assert.IsType<DoubleValue>(stack.getTop(2)[1]);
+
+			stack = stackOf(-128, 200);
+			Assert.Throws<OverflowException>(delegate { stack.convertToInt8(); });
+
+			stack = stackOf(3e9);
+			Assert.Throws<OverflowException>(delegate { stack.convertToInt32(); });
+
+			stack = stackOf(-32768, 127);
+			stack.convertToInt16();
+			Assert.Equal("8000", stack.getTop(2)[1].getInteger(16, false));
+		}
 	}
 }
