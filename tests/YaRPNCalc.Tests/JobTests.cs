@@ -29,6 +29,7 @@ namespace YaRPNCalc.Tests
 				{
 					Assert.Contains(key, labels);
 				}
+				Assert.Contains("1/1 Std", labels);
 				Assert.DoesNotContain("sin", labels);
 				Assert.DoesNotContain("ENTER", labels);
 			}
@@ -293,7 +294,11 @@ namespace YaRPNCalc.Tests
 
 				calculator.left();
 				calculator.left();
-				calculator.press("User", "1/2", "2/2");
+				calculator.press("Disp Short··");
+				Assert.Contains("c: speed of light", calculator.visibleLabels());
+				calculator.press("Disp ·Long·");
+				Assert.Contains("c: 299792458 m/s", calculator.visibleLabels());
+				calculator.press("Disp ··Value", "User", "1/2", "2/2");
 				Assert.Contains("1/2", calculator.visibleLabels());
 
 				calculator.press("Edit");
@@ -319,6 +324,10 @@ namespace YaRPNCalc.Tests
 				Assert.Contains("Length", calculator.visibleLabels());
 				calculator.press("km");
 				Assert.Equal("1.5", calculator.Top);
+				calculator.right();
+				calculator.right();
+				calculator.press("Change Ref", "cm", "m");
+				Assert.Equal("0.015", calculator.Top);
 
 				calculator.type("100");
 				calculator.right();
