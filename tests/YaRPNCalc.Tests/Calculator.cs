@@ -76,6 +76,17 @@ namespace YaRPNCalc.Tests
 			click(getField<Control>("buttonBack"));
 		}
 
+		/// <summary>
+		/// Presses the digits indicator, whose label ("F", "0" .. "9") can match a digit key.
+		/// </summary>
+		public void stepDigits(int times)
+		{
+			for (int i = 0; i < times; i++)
+			{
+				click(getField<Control>("buttonNumberOfDigitsIndication"));
+			}
+		}
+
 		public void left()
 		{
 			getField<MenuItem>("menuItemLeft").PerformClick();

@@ -183,10 +183,7 @@ namespace YaRPNCalc.Tests
 			{
 				calculator.type("12345");
 				calculator.press("ENTER");
-				Control digits = calculator.getField<Control>("buttonNumberOfDigitsIndication");
-				Calculator.click(digits);
-				Calculator.click(digits);
-				Calculator.click(digits);
+				calculator.stepDigits(3);
 				Assert.Equal("12345.00", calculator.Top);
 				calculator.press("FIX");
 				Assert.Equal("1.23e+004", calculator.Top);
@@ -391,10 +388,7 @@ namespace YaRPNCalc.Tests
 			{
 				calculator.type("12345");
 				calculator.press("ENTER", "1", "0", "ENTER", "DEG");
-				Control digits = calculator.getField<Control>("buttonNumberOfDigitsIndication");
-				Calculator.click(digits);
-				Calculator.click(digits);
-				Calculator.click(digits);
+				calculator.stepDigits(3);
 				calculator.left();
 				calculator.press("Save Stack", "1000's Sep", "d.my··", "Hex");
 				calculator.left();
