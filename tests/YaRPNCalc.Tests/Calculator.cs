@@ -179,6 +179,19 @@ namespace YaRPNCalc.Tests
 			timer.Dispose();
 		}
 
+		/// <summary>
+		/// Fills the label and value of the EditForm that open opens, then presses its OK.
+		/// </summary>
+		public static void answerEditForm(string label, string value, Action open)
+		{
+			answerDialog(delegate(Form editForm)
+			{
+				getField<TextBox>(editForm, "textBoxLabel").Text = label;
+				getField<TextBox>(editForm, "textBoxValue").Text = value;
+				getField<MenuItem>(editForm, "menuItemOK").PerformClick();
+			}, open);
+		}
+
 		public static T getField<T>(object owner, string name)
 		{
 			Type type = owner.GetType();

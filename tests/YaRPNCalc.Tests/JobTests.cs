@@ -299,12 +299,7 @@ namespace YaRPNCalc.Tests
 				Assert.Contains("1/2", calculator.visibleLabels());
 
 				calculator.press("Edit");
-				Calculator.answerDialog(delegate(Form editForm)
-				{
-					Calculator.getField<TextBox>(editForm, "textBoxLabel").Text = "answer";
-					Calculator.getField<TextBox>(editForm, "textBoxValue").Text = "42";
-					Calculator.getField<MenuItem>(editForm, "menuItemOK").PerformClick();
-				}, delegate { calculator.press("a"); });
+				Calculator.answerEditForm("answer", "42", delegate { calculator.press("a"); });
 				calculator.press("a");
 				Assert.Equal("42", calculator.Top);
 			}
@@ -343,12 +338,7 @@ namespace YaRPNCalc.Tests
 				calculator.right();
 				calculator.press("User", "Edit");
 				MultilineButton[] conversionButtons = Calculator.getField<MultilineButton[]>(calculator.getField<object>("_conversionPanel"), "conversionButtons");
-				Calculator.answerDialog(delegate(Form editForm)
-				{
-					Calculator.getField<TextBox>(editForm, "textBoxLabel").Text = "dozen";
-					Calculator.getField<TextBox>(editForm, "textBoxValue").Text = "12";
-					Calculator.getField<MenuItem>(editForm, "menuItemOK").PerformClick();
-				}, delegate { Calculator.click(conversionButtons[1]); });
+				Calculator.answerEditForm("dozen", "12", delegate { Calculator.click(conversionButtons[1]); });
 				calculator.left();
 				calculator.type("2");
 				calculator.right();
