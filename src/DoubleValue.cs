@@ -582,6 +582,11 @@ namespace YaRPNCalc
 		public string getEngineering(int numberOfDigits)
 		{
 			double absValue = Math.Abs(_value);		
+			// Infinity shows as in FIX and SCI; dividing it by 1000 would never end the loop below.
+			if (double.IsInfinity(absValue))
+			{
+				return _value.ToString();
+			}
 			if (absValue >= 1)
 			{
 				// positive exponent

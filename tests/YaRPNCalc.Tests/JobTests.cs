@@ -189,6 +189,10 @@ namespace YaRPNCalc.Tests
 				Assert.Equal("1.23e+004", calculator.Top);
 				calculator.press("SCI");
 				Assert.Equal("12.35e3", calculator.Top);
+				calculator.type("1");
+				calculator.press("ENTER", "0", "÷");
+				Assert.Equal("Infinity", calculator.Top);
+				calculator.back();
 				calculator.press("ENG");
 				Assert.Contains("SCI", calculator.visibleLabels());
 
