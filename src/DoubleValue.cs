@@ -176,11 +176,17 @@ namespace YaRPNCalc
 			{
 				throw new InvalidArgumentException();
 			}
-			// 170! is the largest factorial a double holds. Any first operand above 170 returns
-			// infinity whatever the second is.
+			// 170! is the largest factorial a double holds, so above 170 the result is built up as
+			// (n-k+1)/1 * (n-k+2)/2 * ... * n/k with the smaller k, until it overflows.
 			if (_value > 170)
 			{
-				return new DoubleValue(double.PositiveInfinity);
+				double k = Math.Min(d._value, _value - d._value);
+				double product = 1;
+				for (double i = 1; i <= k && !double.IsInfinity(product); i++)
+				{
+					product = product * (_value - k + i) / i;
+				}
+				return new DoubleValue(product);
 			}			
 			// e.g. 5 and 2 give 120 / (2 * 6) = 10.
 			double result = factorial(_value) / (factorial(d._value) * factorial(_value - d._value));
@@ -195,9 +201,16 @@ namespace YaRPNCalc
 			{
 				throw new InvalidArgumentException();
 			}
+			// Above 170 the factorials overflow, so n * (n-1) * ... * (n-k+1) is multiplied out
+			// until it overflows.
 			if (_value > 170)
 			{
-				return new DoubleValue(double.PositiveInfinity);
+				double product = 1;
+				for (double i = 0; i < d._value && !double.IsInfinity(product); i++)
+				{
+					product = product * (_value - i);
+				}
+				return new DoubleValue(product);
 			}			
 			// e.g. 5 and 2 give 120 / 6 = 20.
 			double result = factorial(_value) / factorial(_value - d._value);

@@ -47,7 +47,8 @@ namespace YaRPNCalc.Tests
 		{
 			Assert.Equal(1, new DoubleValue(5).combination(new DoubleValue(0)).getAsDouble());
 			Assert.Equal(5, new DoubleValue(5).permutation(new DoubleValue(1)).getAsDouble());
-			Assert.Equal(double.PositiveInfinity, new DoubleValue(171).combination(new DoubleValue(1)).getAsDouble());
+			Assert.Equal(171, new DoubleValue(171).combination(new DoubleValue(1)).getAsDouble());
+			Assert.Equal(double.PositiveInfinity, new DoubleValue(2000).combination(new DoubleValue(1000)).getAsDouble());
 			foreach (double[] arguments in new double[][] { new double[] { 2, 5 }, new double[] { 5, 1.5 }, new double[] { 4.5, 1 }, new double[] { -1, 0 }, new double[] { 5, -1 } })
 			{
 				Assert.Throws<InvalidArgumentException>(delegate { new DoubleValue(arguments[0]).combination(new DoubleValue(arguments[1])); });

@@ -112,6 +112,16 @@ namespace YaRPNCalc.Tests
 				calculator.right();
 				calculator.press("comb");
 				Assert.Equal(new string[] { "1024", "10" }, calculator.Stack);
+				calculator.type("200");
+				calculator.press("ENTER", "2");
+				calculator.right();
+				calculator.press("perm");
+				Assert.Equal("39800", calculator.Top);
+				calculator.type("200");
+				calculator.press("ENTER", "2");
+				calculator.right();
+				calculator.press("comb");
+				Assert.Equal("19900", calculator.Top);
 
 				calculator.type("30");
 				calculator.right();
