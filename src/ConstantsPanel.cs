@@ -390,6 +390,8 @@ namespace YaRPNCalc
             // Each library keeps its own page indexes, so switching restores that library's last
             // page.
             _userActive = !_userActive;
+            // Only user constants can be edited, so a switch of library ends edit mode.
+            setEditMode(false);
             constantPageChanged();
             updateLibrarySelectionButtons();
         }

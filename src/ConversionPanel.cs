@@ -137,6 +137,8 @@ namespace YaRPNCalc
 		private void buttonUser_Click(object sender, EventArgs e)
 		{
 			_userActive = !_userActive;
+			// Only user units can be edited, so a switch of library ends edit mode.
+			setEditMode(false);
 
 			_currentConversionCategoryIndex = 0;
 			// Both references are cleared so conversionsChanged picks the first unit of the new
@@ -307,6 +309,7 @@ namespace YaRPNCalc
 				conversionsChanged();
 			}
 			setEditMode(false);
+			editForm.Dispose();
 		}
 
 		/// <summary>

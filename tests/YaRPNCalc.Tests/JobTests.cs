@@ -359,6 +359,11 @@ namespace YaRPNCalc.Tests
 				calculator.right();
 				calculator.press("dozen");
 				Assert.Equal("24", calculator.Top);
+
+				calculator.right();
+				calculator.right();
+				calculator.press("Edit", "User", "K");
+				Assert.Equal("297.15", calculator.Top);
 			}
 		}
 
