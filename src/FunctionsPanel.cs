@@ -121,6 +121,7 @@ namespace YaRPNCalc
                         {
                             if (firstFunctionPanelsName.Length == 0) { firstFunctionPanelsName = functionPanelsName; }
                             functionPanels = new FunctionPanels(functionPanelsName);
+                            functionPanel = null;
                             this.addDecimalFunctionLayout(functionPanels);
                         }
                     }
@@ -354,8 +355,8 @@ namespace YaRPNCalc
         }
 
         /// <summary>
-        /// Returns null when no decimal layout matches the current name, for example when no layout
-        /// file gave one.
+        /// Returns a layout without pages when no decimal layout matches the current name, for
+        /// example when no layout file gave one.
         /// </summary>
         public FunctionPanels getCurrentFunctionPanels()
         {
@@ -367,7 +368,7 @@ namespace YaRPNCalc
                     return functionPanels;
                 }
             }            
-            return null;
+            return new FunctionPanels(_currentDecimalFunctionPanelsName);
         }
 
         private void functionPanelsChanged()
@@ -406,7 +407,8 @@ namespace YaRPNCalc
 
             FunctionPanels currentFunctionPanels = this.getCurrentFunctionPanels();
             
-            System.Collections.ArrayList functions = currentFunctionPanels[_currentFunctionPanel].Functions;
+            // A layout without pages shows no function buttons.
+            System.Collections.ArrayList functions = _currentFunctionPanel < currentFunctionPanels.Count ? currentFunctionPanels[_currentFunctionPanel].Functions : new System.Collections.ArrayList();
             for (int i = 0; i < SMALL_BUTTON_COUNT; i++)
             {
                 if (i < functions.Count)

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace YaRPNCalc.Tests
@@ -52,6 +53,43 @@ namespace YaRPNCalc.Tests
 				calculator.press("Rotate");
 				Assert.Equal("", calculator.Input);
 				Assert.Equal(new string[] { "3", "1" }, calculator.Stack);
+			}
+		}
+
+		[Fact]
+		public void layoutsWithoutPagesShowNoFunctionKeys()
+		{
+			string layouts = Calculator.dataPath("FunctionLayouts.txt");
+			File.Move(layouts, layouts + ".moved");
+			try
+			{
+				using (Calculator calculator = new Calculator())
+				{
+					calculator.right();
+					Assert.Equal("&Back", calculator.LeftText);
+					Assert.DoesNotContain("Math", calculator.visibleLabels());
+				}
+			}
+			finally
+			{
+				File.Move(layouts + ".moved", layouts);
+			}
+
+			string userLayouts = Calculator.dataPath("UserFunctionLayouts.txt");
+			File.WriteAllText(userLayouts, "[Bare]\n(Main)\nadd\n");
+			try
+			{
+				using (Calculator calculator = new Calculator())
+				{
+					calculator.right();
+					calculator.press("1/2 Std");
+					Assert.Contains("2/2 Bare", calculator.visibleLabels());
+					Assert.DoesNotContain("Math", calculator.visibleLabels());
+				}
+			}
+			finally
+			{
+				File.Delete(userLayouts);
 			}
 		}
 	}
