@@ -12,8 +12,7 @@ namespace YaRPNCalc
     public class ConstantsLibrary
     {
         /// <summary>
-        /// Identifier of the constant last pushed; setting CurrentQuickConstant does not update
-        /// this field.
+        /// Identifier of the constant last pushed, or last set through CurrentQuickConstant.
         /// </summary>
         private string _currentQuickConstant;
         private RpnStack _stack;
@@ -120,11 +119,11 @@ namespace YaRPNCalc
             }
             set
             {
-                // Unknown identifiers are ignored; only the math library's quick constant is set
-                // here.
+                // Unknown identifiers are ignored.
                 Constant _constant = getConstantByIdentifier(value);
                 if (_constant != null)
                 {
+                    _currentQuickConstant = _constant.Identifier;
                     _mathLibrary.setQuickConstant(_constant);
                 }
             }
