@@ -71,6 +71,7 @@ namespace YaRPNCalc
 			}
 
 			brush.Dispose();
+			font.Dispose();
 		}
 	}
 }

@@ -116,7 +116,7 @@ namespace YaRPNCalc
 		
 		public Value tanh()
 		{
-			return new DoubleValue((Math.Exp(_value) - Math.Exp(-1.0*_value))/(Math.Exp(_value) + Math.Exp(-1.0*_value)));
+			return new DoubleValue(Math.Tanh(_value));
 		}
 		
 		public Value asinh()

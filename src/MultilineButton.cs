@@ -410,6 +410,7 @@ namespace YaRPNCalc
 
                         g.DrawString(str1, this.Font, colorBrush, str1X, str1Y);
                         g.DrawString(strSuper, superscriptFont, colorBrush, strSuperX, strSuperY);
+                        superscriptFont.Dispose();
                     }
                     else
                     {

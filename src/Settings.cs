@@ -29,9 +29,9 @@ namespace YaRPNCalc
 				{ 
 					string[] setting = line.Split('|');
 					// Lines that do not split into exactly two parts are skipped, so a value that
-					// contains '|' is lost. A duplicate key makes Add throw.
+					// contains '|' is lost. A repeated key keeps its last value.
 					if(2 == setting.Length)
-						_settings.Add(setting[0], setting[1]);
+						_settings[setting[0]] = setting[1];
 				}
 				reader.Close(); 
 			}      
