@@ -41,8 +41,8 @@ namespace YaRPNCalc
         MultilineButton buttonDisplay;
         FrameControl frameUserEditConnection;
 
-        MultilineButton[] conversionButtonsSmall; // Column, Row
-        MultilineButton[] conversionButtonsBig; // Row
+        MultilineButton[] constantButtonsSmall; // Column, Row
+        MultilineButton[] constantButtonsBig; // Row
 
         private DisplayState _displayState;
         private bool _userActive;
@@ -150,7 +150,7 @@ namespace YaRPNCalc
                     break;
             }
             // Full-width buttons show their text on one line.
-            foreach (MultilineButton button in this.conversionButtonsBig)
+            foreach (MultilineButton button in this.constantButtonsBig)
             {
                 button.DisableMultiline = true;
             }
@@ -175,13 +175,13 @@ namespace YaRPNCalc
 
         private void initializePortrait()
         {
-            this.conversionButtonsSmall = new MultilineButton[SMALL_BUTTON_COUNT];
+            this.constantButtonsSmall = new MultilineButton[SMALL_BUTTON_COUNT];
             // Both grids share the same origin and overlap; constantPageChanged shows only one of
             // them at a time.
-            initializeButtons(conversionButtonsSmall, 4, 4, MultilineButton.ButtonSize.Big, 3, 45, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
+            initializeButtons(constantButtonsSmall, 4, 4, MultilineButton.ButtonSize.Big, 3, 45, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
 
-            this.conversionButtonsBig = new MultilineButton[BIG_BUTTON_COUNT];
-            initializeButtons(conversionButtonsBig, 1, 4, MultilineButton.ButtonSize.BigLarger, 3, 45, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
+            this.constantButtonsBig = new MultilineButton[BIG_BUTTON_COUNT];
+            initializeButtons(constantButtonsBig, 1, 4, MultilineButton.ButtonSize.BigLarger, 3, 45, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
 
             this.buttonCurrentConstantPage = new MultilineButton(new Point(3, 3), MultilineButton.PageColor, MultilineButton.ButtonSize.Big);
             this.buttonUser = new MultilineButton("User", new Point(63, 3),  MultilineButton.PageColor, MultilineButton.ButtonSize.Big);
@@ -196,12 +196,12 @@ namespace YaRPNCalc
 
         private void initializeSquare()
         {
-            this.conversionButtonsSmall = new MultilineButton[SMALL_BUTTON_COUNT];
-            initializeButtons(conversionButtonsSmall, 4, 4, MultilineButton.ButtonSize.Small, 51, 1, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
+            this.constantButtonsSmall = new MultilineButton[SMALL_BUTTON_COUNT];
+            initializeButtons(constantButtonsSmall, 4, 4, MultilineButton.ButtonSize.Small, 51, 1, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
 
 
-            this.conversionButtonsBig = new MultilineButton[BIG_BUTTON_COUNT];
-            initializeButtons(conversionButtonsBig, 1, 4, MultilineButton.ButtonSize.SmallLarger, 51, 1, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
+            this.constantButtonsBig = new MultilineButton[BIG_BUTTON_COUNT];
+            initializeButtons(constantButtonsBig, 1, 4, MultilineButton.ButtonSize.SmallLarger, 51, 1, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
 
             this.buttonCurrentConstantPage = new MultilineButton(new Point(3, 1), MultilineButton.PageColor, MultilineButton.ButtonSize.Small);
             this.buttonUser = new MultilineButton("User", new Point(3, 34),  MultilineButton.PageColor, MultilineButton.ButtonSize.Small);
@@ -226,7 +226,7 @@ namespace YaRPNCalc
 				int index = 0;
 				for (; index < SMALL_BUTTON_COUNT; index++)
 				{
-					if (this.conversionButtonsSmall[index] == button)
+					if (this.constantButtonsSmall[index] == button)
 						break;
 				}
 				// A button not found in the array leaves index at the array length, so the click
@@ -251,11 +251,11 @@ namespace YaRPNCalc
 			else
 			{
 				int index = 0;
-				// The loop runs to SMALL_BUTTON_COUNT while conversionButtonsBig holds only
+				// The loop runs to SMALL_BUTTON_COUNT while constantButtonsBig holds only
 				// BIG_BUTTON_COUNT buttons.
 				for (; index < SMALL_BUTTON_COUNT; index++)
 				{
-					if (this.conversionButtonsBig[index] == button)
+					if (this.constantButtonsBig[index] == button)
 						break;
 				}
 				if (index != BIG_BUTTON_COUNT)
@@ -439,14 +439,14 @@ namespace YaRPNCalc
 
             if (_displayState == DisplayState.SMALL_BUTTONS)
             {
-                showButtons(conversionButtonsSmall);
-                hideButtons(conversionButtonsBig);
+                showButtons(constantButtonsSmall);
+                hideButtons(constantButtonsBig);
                 buttonCurrentConstantPage.Text = (_currentSmallButtonPage[selectedConstantType] + 1) + "/" + _maxSmallButtonPage[selectedConstantType];
             }
             else
             {
-                showButtons(conversionButtonsBig);
-                hideButtons(conversionButtonsSmall);
+                showButtons(constantButtonsBig);
+                hideButtons(constantButtonsSmall);
                 buttonCurrentConstantPage.Text = (_currentBigButtonPage[selectedConstantType] + 1) + "/" + _maxBigButtonPage[selectedConstantType];
             }
 
@@ -465,13 +465,13 @@ namespace YaRPNCalc
                     }
                     if (_constant != null)
                     {
-                        conversionButtonsSmall[_currentButtonIndex].Name = _constant.Identifier;
-                        conversionButtonsSmall[_currentButtonIndex].Text = _constant.Abbreviation;
+                        constantButtonsSmall[_currentButtonIndex].Name = _constant.Identifier;
+                        constantButtonsSmall[_currentButtonIndex].Text = _constant.Abbreviation;
                     }
                     else
                     {
-                        conversionButtonsSmall[_currentButtonIndex].Name = "";
-                        conversionButtonsSmall[_currentButtonIndex].Text = "";
+                        constantButtonsSmall[_currentButtonIndex].Name = "";
+                        constantButtonsSmall[_currentButtonIndex].Text = "";
                     }
 
                     _currentConstantIndex++;
@@ -490,10 +490,10 @@ namespace YaRPNCalc
                     }
                     if (_constant != null)
                     {
-                        conversionButtonsBig[_currentButtonIndex].Name = _constant.Identifier;
+                        constantButtonsBig[_currentButtonIndex].Name = _constant.Identifier;
                         if (_displayState == DisplayState.LONG_BUTTONS)
                         {
-                            conversionButtonsBig[_currentButtonIndex].Text = _constant.Abbreviation + ": " + _constant.Name;
+                            constantButtonsBig[_currentButtonIndex].Text = _constant.Abbreviation + ": " + _constant.Name;
                         }
                         else
                         {
@@ -501,13 +501,13 @@ namespace YaRPNCalc
                             // example "c: 299792458 m/s".
                             DoubleValue _temp = new DoubleValue(_constant.Value);
                             string _text = _constant.Abbreviation + ": " + this._inputOutput.getValueAsString(_temp) + " " + _constant.Unit;
-                            conversionButtonsBig[_currentButtonIndex].Text = _text;
+                            constantButtonsBig[_currentButtonIndex].Text = _text;
                         }
                     }
                     else
                     {
-                        conversionButtonsBig[_currentButtonIndex].Name = "";
-                        conversionButtonsBig[_currentButtonIndex].Text = "";
+                        constantButtonsBig[_currentButtonIndex].Name = "";
+                        constantButtonsBig[_currentButtonIndex].Text = "";
                     }
 
                     _currentConstantIndex++;

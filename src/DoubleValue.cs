@@ -475,8 +475,7 @@ namespace YaRPNCalc
 				// Fractional days are accepted, but the time of day is lost because only day,
 				// month and year are encoded back.
 				DateTime result = date.AddDays(d._value);
-				double d2 = getDateAsDouble(result, dateFormat);
-				return new DoubleValue(d2);
+				return new DoubleValue(getDateAsDouble(result, dateFormat));
 			}
 			catch (ArgumentOutOfRangeException)
 			{
@@ -610,19 +609,19 @@ namespace YaRPNCalc
 					limitValue = limitValue / 1e3;
 					exponent++;
 				}
-				double mantissas = _value; 
+				double mantissa = _value; 
 				if (exponent > 0)
 				{
-					mantissas = _value / Math.Pow(1e3, exponent);					
+					mantissa = _value / Math.Pow(1e3, exponent);					
 				}
 				string result;
 				if (numberOfDigits >= 0)
 				{
-					result = mantissas.ToString("f" + numberOfDigits.ToString());
+					result = mantissa.ToString("f" + numberOfDigits.ToString());
 				}
 				else
 				{
-					result = mantissas.ToString("f");
+					result = mantissa.ToString("f");
 				}
 				result += "e" + (3*exponent).ToString();
 				return result;
@@ -641,19 +640,19 @@ namespace YaRPNCalc
 					exponent++;
 				}
 				}
-				double mantissas = _value; 
+				double mantissa = _value; 
 				if (exponent > 0)
 				{
-					mantissas = _value * Math.Pow(1e3, exponent);					
+					mantissa = _value * Math.Pow(1e3, exponent);					
 				}
 				string result;
 				if (numberOfDigits >= 0)
 				{
-					result = mantissas.ToString("f" + numberOfDigits.ToString());
+					result = mantissa.ToString("f" + numberOfDigits.ToString());
 				}
 				else
 				{
-					result = mantissas.ToString("f");
+					result = mantissa.ToString("f");
 				}
 				result += "e-" + (3*exponent).ToString();
 				return result;

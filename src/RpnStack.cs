@@ -372,11 +372,9 @@ namespace YaRPNCalc
 			{
 				saveStack();
 				Value b = pop();
-                // peek and then pop read the same entry, so a and c are both the old base value.
-                Value a = peek();
-                Value c = pop();
-                Value d = b.subtract(a);
-                Value result = d.divide(c);
+				Value a = pop();
+				Value d = b.subtract(a);
+				Value result = d.divide(a);
 				DoubleValue hundred = new DoubleValue(100);
 				push(result.multiply(hundred));
 			}
@@ -767,20 +765,20 @@ namespace YaRPNCalc
 				saveStack();
 				Value x = pop();
 				Value y = pop();
-				Value v1 = new DoubleValue(x.getAsDouble() * x.getAsDouble() + y.getAsDouble() * y.getAsDouble());
+				Value radiusSquare = new DoubleValue(x.getAsDouble() * x.getAsDouble() + y.getAsDouble() * y.getAsDouble());
 				// The angle is taken from both coordinates, so it keeps the quadrant. For example,
 				// (-1, -1) gives -135 degrees.
-				Value v2 = new DoubleValue(Math.Atan2(y.getAsDouble(), x.getAsDouble()));
-				Value r = v1.root(new DoubleValue(2));
+				Value angle = new DoubleValue(Math.Atan2(y.getAsDouble(), x.getAsDouble()));
+				Value r = radiusSquare.root(new DoubleValue(2));
 				Value 
 					phi = null;
 				switch(angleMode)
 				{
 					case AngleMode.RAD:
-						phi = v2;
+						phi = angle;
 						break;
 					case AngleMode.DEG:
-						phi = v2.convertRadianToDegree();
+						phi = angle.convertRadianToDegree();
 						break;
 				}
 				push(phi);
@@ -796,8 +794,8 @@ namespace YaRPNCalc
 			DateTime dt = DateTime.Now;
 			// This packs the time as H.MMSS, not as a fraction of a day. For example, 14:05:30.250
 			// becomes 14.05302500.
-			double fractionOfDay = dt.Hour + dt.Minute/100.0 + dt.Second/10000.0 + dt.Millisecond/10000000.0;
-			push(new DoubleValue(fractionOfDay));
+			double hoursMinutesSeconds = dt.Hour + dt.Minute/100.0 + dt.Second/10000.0 + dt.Millisecond/10000000.0;
+			push(new DoubleValue(hoursMinutesSeconds));
 		}
 		public void pushCurrentDate(string dateFormat)
 		{
@@ -875,8 +873,8 @@ namespace YaRPNCalc
 				// The top is subtracted from the entry below it, as date2 minus date1.
 				Value date1 = pop();
 				Value date2 = pop();
-				Value sum = date2.deltaDays(date1, dateFormat);
-				push(sum);
+				Value days = date2.deltaDays(date1, dateFormat);
+				push(days);
 			}
 			else
 				throw new TooFewArgumentsException();
