@@ -11,7 +11,6 @@ namespace YaRPNCalc
         /// MAX_DISPLAY_STATE, and the value is stored as an int in settings.
         /// </summary>
         private enum DisplayState { SMALL_BUTTONS = 0, LONG_BUTTONS, VALUE_BUTTONS, MAX_DISPLAY_STATE }
-;
         /// <summary>
         /// The compact view shows 16 abbreviations in a 4x4 grid; the long and value views show 4
         /// full-width rows.
@@ -499,9 +498,7 @@ namespace YaRPNCalc
                         {
                             // The value view formats through the calculator's output format, for
                             // example "c: 299792458 m/s".
-                            DoubleValue _temp = new DoubleValue(_constant.Value);
-                            string _text = _constant.Abbreviation + ": " + this._inputOutput.getValueAsString(_temp) + " " + _constant.Unit;
-                            constantButtonsBig[_currentButtonIndex].Text = _text;
+                            constantButtonsBig[_currentButtonIndex].Text = _constant.Abbreviation + ": " + this._inputOutput.getValueAsString(new DoubleValue(_constant.Value)) + " " + _constant.Unit;
                         }
                     }
                     else

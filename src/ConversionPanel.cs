@@ -318,7 +318,7 @@ namespace YaRPNCalc
 		/// </summary>
 		private static int getCategorySetCount(ArrayList conversionCategories, int count)
 		{
-			return (int)Math.Ceiling((double)(conversionCategories.Count) / (double)count);
+			return (int)Math.Ceiling((double)conversionCategories.Count / count);
 		}
 
 		/// <summary>

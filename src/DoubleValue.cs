@@ -281,12 +281,12 @@ namespace YaRPNCalc
 		private static decimal convertToHMS(decimal valueToConvert)
 		{
 			int sign = Math.Sign(valueToConvert);
-			decimal trueValueToConvert = (decimal)sign * valueToConvert;								
+			decimal trueValueToConvert = sign * valueToConvert;								
 			decimal hours = (decimal)Math.Floor((double)trueValueToConvert);
 			decimal minutesDecimal = trueValueToConvert - hours;
-			decimal minutes = (decimal)Math.Floor((double)(minutesDecimal * (decimal)60));
-			decimal secondsDecimal = (minutesDecimal * (decimal)60 - minutes) * (decimal)60;
-			return (decimal)sign * (hours + minutes/(decimal)100 + secondsDecimal/(decimal)10000);
+			decimal minutes = (decimal)Math.Floor((double)(minutesDecimal * 60));
+			decimal secondsDecimal = (minutesDecimal * 60 - minutes) * 60;
+			return sign * (hours + minutes/100 + secondsDecimal/10000);
 		}
 
 		public Value convertFromHMS()
@@ -306,9 +306,9 @@ namespace YaRPNCalc
 		private static decimal convertFromHMS(decimal valueToConvert)
 		{
 			int sign = Math.Sign(valueToConvert);
-			decimal trueValueToConvert = (decimal)sign * valueToConvert;
+			decimal trueValueToConvert = sign * valueToConvert;
 			HMS hms = new HMS(trueValueToConvert);
-			return (decimal)sign * hms.getAsFloat();
+			return sign * hms.getAsFloat();
 		}
 
 		/// <summary>
@@ -333,12 +333,12 @@ namespace YaRPNCalc
 
 			public decimal getAsFloat()
 			{
-				return hours + minutes / (decimal)60 + seconds / (decimal)3600;
+				return hours + minutes / 60 + seconds / 3600;
 			}
 
 			public double getTotalSeconds()
 			{
-				double result = (double)((hours*(decimal)3600) + (minutes*(decimal)60) + seconds);
+				double result = (double)((hours*3600) + (minutes*60) + seconds);
 				return result;
 			}
 		}
@@ -351,14 +351,14 @@ namespace YaRPNCalc
 		private static void parseDateTime(decimal floatValue, out decimal hours, out decimal minutes, out decimal seconds, int minutesWidth, int secondsWidth)
 		{
 			int sign = Math.Sign(floatValue);
-			decimal trueValueToConvert = (decimal)sign * floatValue;
+			decimal trueValueToConvert = sign * floatValue;
 			hours = (decimal)Math.Floor((double)trueValueToConvert);
-			decimal minutesDecimal = (trueValueToConvert - hours) * (decimal)minutesWidth;
+			decimal minutesDecimal = (trueValueToConvert - hours) * minutesWidth;
 			minutes = (decimal)Math.Floor((double)minutesDecimal);
-			seconds = (minutesDecimal - minutes) * (decimal)secondsWidth;
-			hours = hours * (decimal)sign;
-			minutes = minutes * (decimal)sign;
-			seconds = seconds * (decimal)sign;
+			seconds = (minutesDecimal - minutes) * secondsWidth;
+			hours = hours * sign;
+			minutes = minutes * sign;
+			seconds = seconds * sign;
 		}
 
 		public Value addHMS(Value number)
@@ -384,12 +384,12 @@ namespace YaRPNCalc
 			
 			TimeSpan t = t1.Add(t2);
 			// Days are folded back into hours, so sums past 24 h keep counting hours.
-			decimal hours = (decimal)t.Days*24 + (decimal)t.Hours;
-			decimal minutes = (decimal)t.Minutes / (decimal)100;
-			decimal seconds = (decimal)t.Seconds / (decimal)10000;
+			decimal hours = (decimal)t.Days*24 + t.Hours;
+			decimal minutes = (decimal)t.Minutes / 100;
+			decimal seconds = (decimal)t.Seconds / 10000;
 			// Milliseconds take the three decimal places after the seconds, e.g. 500 ms adds
 			// 0.0000500.
-			decimal milliseconds = (decimal)t.Milliseconds / (decimal)10000000;
+			decimal milliseconds = (decimal)t.Milliseconds / 10000000;
 			decimal result = hours + minutes + seconds + milliseconds;
 			
 			return new DoubleValue((double)result);
@@ -422,15 +422,15 @@ namespace YaRPNCalc
 			// A zero part takes the value of today's date, so the result depends on the clock.
 			if (0 == (int)year)
 			{
-				year = (decimal)(currentDate.Year);
+				year = currentDate.Year;
 			}
 			if (0 == (int)month)
 			{
-				month = (decimal)(currentDate.Month);
+				month = currentDate.Month;
 			}
 			if (0 == (int)day)
 			{
-				day = (decimal)(currentDate.Day);
+				day = currentDate.Day;
 			}
 			// An impossible day or month throws ArgumentOutOfRangeException here, which the
 			// callers rethrow as InvalidArgumentException.

@@ -1,5 +1,4 @@
 using System;
-using S=System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;

@@ -296,20 +296,18 @@ namespace YaRPNCalc
             points[26] = new Point(3,1);
             points[27] = new Point(4,1);
 
-            Point[] pointsArr = points;
-
             // While pressed the body is filled black, and the text below switches to white to stay
             // readable.
             SolidBrush b = new SolidBrush(_pressed ? Color.Black : _color);
 
-            g.FillPolygon(b, pointsArr);
+            g.FillPolygon(b, points);
             b.Dispose();
 
 
             Pen p = new Pen(Color.Black);
             try
             {
-                g.DrawPolygon(p, pointsArr);
+                g.DrawPolygon(p, points);
 
                 // The selection highlight draws a second inset outline plus two extra horizontal
                 // lines, so the border looks thicker.
@@ -333,8 +331,7 @@ namespace YaRPNCalc
                     points[14] = new Point(2, 3);
                     points[15] = new Point(3, 2);
 
-                    pointsArr = points;
-                    g.DrawPolygon(p, pointsArr);
+                    g.DrawPolygon(p, points);
                     g.DrawLine(p, 4, 2, width - 4, 2);
                     g.DrawLine(p, 4, height - 2, width - 4, height - 2);
                 }
@@ -342,7 +339,7 @@ namespace YaRPNCalc
             finally
             {
                 if (p != null)
-                    ((IDisposable)p).Dispose();
+                    p.Dispose();
             }
 
             // DRAW TEXT

@@ -190,9 +190,9 @@ namespace YaRPNCalc
 		}
 		public static void checkStackWithinInt32Limits(ArrayList stack)
 		{
-			for(int i = stack.Count, j = 0; j < i; j++)
+			for(int i = 0, count = stack.Count; i < count; i++)
 			{
-				Value value = (Value)stack[j];
+				Value value = (Value)stack[i];
 				// This range test is done on the double value, because getAsInteger could not show
 				// a value beyond the Int32 range.
 				if(value.getAsDouble() > Int32.MaxValue || value.getAsDouble() < Int32.MinValue)
@@ -201,10 +201,10 @@ namespace YaRPNCalc
 		}
 		public static void convertStackToInt32(ArrayList stack)
 		{
-			for(int i = stack.Count, j = 0; j < i; j++)
+			for(int i = 0, count = stack.Count; i < count; i++)
 			{
-				Value value = (Value)stack[j];
-				stack[j] = new Int32Value(value.getAsInteger());
+				Value value = (Value)stack[i];
+				stack[i] = new Int32Value(value.getAsInteger());
 			}
 		}
 
@@ -217,19 +217,19 @@ namespace YaRPNCalc
 		}
 		public static void checkStackWithinInt16Limits(ArrayList stack)
 		{
-			for(int i = stack.Count, j = 0; j < i; j++)
+			for(int i = 0, count = stack.Count; i < count; i++)
 			{
-				Value value = (Value)stack[j];
+				Value value = (Value)stack[i];
 				if(value.getAsInteger() > Int16.MaxValue || value.getAsInteger() < Int16.MinValue)
 					throw new OverflowException();
 			}
 		}
 		public static void convertStackToInt16(ArrayList stack)
 		{
-			for(int i = stack.Count, j = 0; j < i; j++)
+			for(int i = 0, count = stack.Count; i < count; i++)
 			{
-				Value value = (Value)stack[j];
-				stack[j] = new Int16Value(value.getAsInteger());
+				Value value = (Value)stack[i];
+				stack[i] = new Int16Value(value.getAsInteger());
 			}
 		}
 
@@ -242,19 +242,19 @@ namespace YaRPNCalc
 		}
 		public static void checkStackWithinInt8Limits(ArrayList stack)
 		{
-			for(int i = stack.Count, j = 0; j < i; j++)
+			for(int i = 0, count = stack.Count; i < count; i++)
 			{
-				Value value = (Value)stack[j];
+				Value value = (Value)stack[i];
 				if(value.getAsInteger() > SByte.MaxValue || value.getAsInteger() < SByte.MinValue)
 					throw new OverflowException();
 			}
 		}
 		public static void convertStackToInt8(ArrayList stack)
 		{
-			for(int i = stack.Count, j = 0; j < i; j++)
+			for(int i = 0, count = stack.Count; i < count; i++)
 			{
-				Value value = (Value)stack[j];
-				stack[j] = new Int8Value(value.getAsInteger());
+				Value value = (Value)stack[i];
+				stack[i] = new Int8Value(value.getAsInteger());
 			}
 		}
 
@@ -267,12 +267,12 @@ namespace YaRPNCalc
 		}
 		public static void convertStackToDouble(ArrayList stack)
 		{
-			for(int i = stack.Count, j = 0; j < i; j++)
+			for(int i = 0, count = stack.Count; i < count; i++)
 			{
-				Value value = (Value)stack[j];
+				Value value = (Value)stack[i];
 				// Values pass through getAsInteger, so any fractional part is whatever that method
 				// returns.
-				stack[j] = new DoubleValue((double)value.getAsInteger());
+				stack[i] = new DoubleValue(value.getAsInteger());
 			}
 		}
 
@@ -770,8 +770,7 @@ namespace YaRPNCalc
 				// (-1, -1) gives -135 degrees.
 				Value angle = new DoubleValue(Math.Atan2(y.getAsDouble(), x.getAsDouble()));
 				Value r = radiusSquare.root(new DoubleValue(2));
-				Value 
-					phi = null;
+				Value phi = null;
 				switch(angleMode)
 				{
 					case AngleMode.RAD:
