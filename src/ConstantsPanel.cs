@@ -180,7 +180,7 @@ namespace YaRPNCalc
             initializeButtons(constantButtonsSmall, 4, 4, MultilineButton.ButtonSize.Big, 3, 45, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
 
             this.constantButtonsBig = new MultilineButton[BIG_BUTTON_COUNT];
-            initializeButtons(constantButtonsBig, 1, 4, MultilineButton.ButtonSize.BigLarger, 3, 45, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
+            initializeButtons(constantButtonsBig, 1, BIG_BUTTON_COUNT, MultilineButton.ButtonSize.BigLarger, 3, 45, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
 
             this.buttonCurrentConstantPage = new MultilineButton(new Point(3, 3), MultilineButton.PageColor, MultilineButton.ButtonSize.Big);
             this.buttonUser = new MultilineButton("User", new Point(63, 3),  MultilineButton.PageColor, MultilineButton.ButtonSize.Big);
@@ -200,7 +200,7 @@ namespace YaRPNCalc
 
 
             this.constantButtonsBig = new MultilineButton[BIG_BUTTON_COUNT];
-            initializeButtons(constantButtonsBig, 1, 4, MultilineButton.ButtonSize.SmallLarger, 51, 1, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
+            initializeButtons(constantButtonsBig, 1, BIG_BUTTON_COUNT, MultilineButton.ButtonSize.SmallLarger, 51, 1, MultilineButton.ConstantColor, this._panel, new EventHandler(buttonConstant_Click));
 
             this.buttonCurrentConstantPage = new MultilineButton(new Point(3, 1), MultilineButton.PageColor, MultilineButton.ButtonSize.Small);
             this.buttonUser = new MultilineButton("User", new Point(3, 34),  MultilineButton.PageColor, MultilineButton.ButtonSize.Small);

@@ -92,7 +92,7 @@ namespace YaRPNCalc
 			converionsCategoryButtons = new MultilineButton[CATEGORY_BUTTON_COUNT];
 			// Buttons are laid out as a 4-column grid: 1 row of categories, and 3 rows giving 12
 			// conversions, one per user slot.
-			initializeButtons(converionsCategoryButtons, 4, 1, MultilineButton.ButtonSize.Big, 3, 45, MultilineButton.ConversionCategoryColor, _panel, new EventHandler(buttonConversionCategory_Click));
+			initializeButtons(converionsCategoryButtons, CATEGORY_BUTTON_COUNT, 1, MultilineButton.ButtonSize.Big, 3, 45, MultilineButton.ConversionCategoryColor, _panel, new EventHandler(buttonConversionCategory_Click));
 
 			conversionButtons = new MultilineButton[CONVERSION_BUTTON_COUNT];
 			initializeButtons(conversionButtons, 4, 3, MultilineButton.ButtonSize.Big, 3, 87, MultilineButton.ConversionColor, _panel, new EventHandler(buttonConversion_Click));
@@ -109,7 +109,7 @@ namespace YaRPNCalc
 		private void initializeSquare()
 		{
 			converionsCategoryButtons = new MultilineButton[CATEGORY_BUTTON_COUNT];
-			initializeButtons(converionsCategoryButtons, 4, 1, MultilineButton.ButtonSize.Small, 51, 1, MultilineButton.ConversionCategoryColor, _panel, new EventHandler(buttonConversionCategory_Click));
+			initializeButtons(converionsCategoryButtons, CATEGORY_BUTTON_COUNT, 1, MultilineButton.ButtonSize.Small, 51, 1, MultilineButton.ConversionCategoryColor, _panel, new EventHandler(buttonConversionCategory_Click));
 
 			conversionButtons = new MultilineButton[CONVERSION_BUTTON_COUNT];
 			initializeButtons(conversionButtons, 4, 3, MultilineButton.ButtonSize.Small, 51, 34, MultilineButton.ConversionColor, _panel, new EventHandler(buttonConversion_Click));

@@ -265,7 +265,7 @@ namespace YaRPNCalc
 		{
 			// Casting a double outside the decimal range throws OverflowException, so the range is
 			// checked first.
-			if (_value < -7.922816251426434E+28 || _value > 7.922816251426434E+28)
+			if (_value < (double)decimal.MinValue || _value > (double)decimal.MaxValue)
 			{
 				// internal limit of decimal arithmetic
 				throw new InvalidArgumentException();
@@ -291,7 +291,7 @@ namespace YaRPNCalc
 
 		public Value convertFromHMS()
 		{
-			if (_value < -7.922816251426434E+28 || _value > 7.922816251426434E+28)
+			if (_value < (double)decimal.MinValue || _value > (double)decimal.MaxValue)
 			{
 				// internal limit of decimal arithmetic
 				throw new InvalidArgumentException();
@@ -364,12 +364,12 @@ namespace YaRPNCalc
 		public Value addHMS(Value number)
 		{
 			DoubleValue d = (DoubleValue)number;
-			if (_value < -7.922816251426434E+28 || _value > 7.922816251426434E+28)
+			if (_value < (double)decimal.MinValue || _value > (double)decimal.MaxValue)
 			{
 				// internal limit of decimal arithmetic
 				throw new InvalidArgumentException();
 			}
-			if (d._value < -7.922816251426434E+28 || d._value > 7.922816251426434E+28)
+			if (d._value < (double)decimal.MinValue || d._value > (double)decimal.MaxValue)
 			{
 				// internal limit of decimal arithmetic
 				throw new InvalidArgumentException();

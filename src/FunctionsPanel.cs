@@ -219,7 +219,7 @@ namespace YaRPNCalc
 
         private void initializePortrait()
         {
-            functionPanelButtons = new MultilineButton[3];
+            functionPanelButtons = new MultilineButton[FUNCTION_PANEL_COUNT];
             initializeButtons(functionPanelButtons, FUNCTION_PANEL_COUNT, 1, MultilineButton.ButtonSize.Big, 3, 3, MultilineButton.PageColor, _panel,
                               new System.EventHandler(buttonFunctionPanel_Click));
 
@@ -235,7 +235,7 @@ namespace YaRPNCalc
 
         private void initializeSquare()
         {
-            functionPanelButtons = new MultilineButton[3];
+            functionPanelButtons = new MultilineButton[FUNCTION_PANEL_COUNT];
             initializeButtons(functionPanelButtons, 1, FUNCTION_PANEL_COUNT, MultilineButton.ButtonSize.Small, 3, 1, MultilineButton.PageColor, _panel,
                               new System.EventHandler(buttonFunctionPanel_Click));
 

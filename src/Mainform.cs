@@ -280,12 +280,10 @@ namespace YaRPNCalc
 			_settings.load();
 
 			// initialize settings
-			_currentBase = (Base) _settings.getSettingAsInt("CurrentBase", (int) Base.DEC, 4);
-			_currentDisplayMode = (DisplayMode) _settings.getSettingAsInt("CurrentDisplayMode", (int) DisplayMode.FIX, 
-																			3); 
+			_currentBase = (Base) _settings.getSettingAsInt("CurrentBase", (int) Base.DEC, (int) Base.MAX_BASE);
+			_currentDisplayMode = (DisplayMode) _settings.getSettingAsInt("CurrentDisplayMode", (int) DisplayMode.FIX, (int) DisplayMode.MAX_DISPLAYMODE);
 			_currentDoublePrecision = _settings.getSettingAsInt("NumberOfDigits", -1, 9);
-			_mathLibrary.CurrentAngleMode = (AngleMode) _settings.getSettingAsInt("CurrentAngleMode", 0,
-																			2);
+			_mathLibrary.CurrentAngleMode = (AngleMode) _settings.getSettingAsInt("CurrentAngleMode", (int) AngleMode.DEG, (int) AngleMode.MAX_ANGLEMODE);
 			_constantsLibrary.CurrentQuickConstant = _settings.getSettingAsString("LastConstant");
 			_conversionLibrary.assignCurrentReferenceConversion(_settings.getSettingAsString("ReferenceConversion"));
 			_conversionLibrary.assignLastReferenceConversion(_settings.getSettingAsString("LastReferenceConversion"));
