@@ -6,7 +6,7 @@ namespace YaRPNCalc
     public class AboutForm : Form
     {
         private System.Windows.Forms.Label labelVersion;
-        private System.Windows.Forms.Label labelData;
+        private System.Windows.Forms.Label labelDate;
         private System.Windows.Forms.Label labelWebsite;
         private System.Windows.Forms.Label labelName;
         private MultilineButton buttonBack;
@@ -29,7 +29,7 @@ namespace YaRPNCalc
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AboutForm));
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
 			this.labelVersion = new System.Windows.Forms.Label();
-			this.labelData = new System.Windows.Forms.Label();
+			this.labelDate = new System.Windows.Forms.Label();
 			this.labelWebsite = new System.Windows.Forms.Label();
 			this.labelName = new System.Windows.Forms.Label();
 			this.pictureBox1 = new System.Windows.Forms.PictureBox();
@@ -46,8 +46,8 @@ namespace YaRPNCalc
 			}
 			this.labelVersion.Text = "version 1.5.3";
 			this.labelVersion.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-			this.labelData.Text = "5. October 2007";
-			this.labelData.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			this.labelDate.Text = "5. October 2007";
+			this.labelDate.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			this.labelWebsite.Text = "yarpncalc.example";
 			this.labelWebsite.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			this.labelName.Text = "YaRPNcalc";
@@ -60,7 +60,7 @@ namespace YaRPNCalc
 			this.Controls.Add(this.buttonBack);
 			this.Controls.Add(this.labelName);
 			this.Controls.Add(this.labelWebsite);
-			this.Controls.Add(this.labelData);
+			this.Controls.Add(this.labelDate);
 			this.Controls.Add(this.labelVersion);
 			this.Menu = this.mainMenu1;
             this.Text = "YaRPNcalc";
@@ -71,8 +71,8 @@ namespace YaRPNCalc
 			this.buttonBack = new MultilineButton("Back", new System.Drawing.Point(0, 0), MultilineButton.ButtonSize.Big);
 			this.labelVersion.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
 			this.labelVersion.Bounds = new System.Drawing.Rectangle(0, 112, 240, 20);
-			this.labelData.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
-			this.labelData.Bounds = new System.Drawing.Rectangle(0, 136, 240, 20);
+			this.labelDate.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
+			this.labelDate.Bounds = new System.Drawing.Rectangle(0, 136, 240, 20);
 			this.labelWebsite.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
 			this.labelWebsite.Bounds = new System.Drawing.Rectangle(0, 160, 240, 20);
 			this.labelName.Font = new System.Drawing.Font("Tahoma", 12F, System.Drawing.FontStyle.Bold);
@@ -89,8 +89,8 @@ namespace YaRPNCalc
 			this.buttonBack = new MultilineButton("Back", new System.Drawing.Point(0, 0), MultilineButton.ButtonSize.Small);
 			this.labelVersion.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
 			this.labelVersion.Bounds = new System.Drawing.Rectangle(0, 88, 240, 16);
-			this.labelData.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
-			this.labelData.Bounds = new System.Drawing.Rectangle(0, 104, 240, 16);
+			this.labelDate.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
+			this.labelDate.Bounds = new System.Drawing.Rectangle(0, 104, 240, 16);
 			this.labelWebsite.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
 			this.labelWebsite.Bounds = new System.Drawing.Rectangle(0, 120, 240, 16);
 			this.labelName.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Bold);
